@@ -38,6 +38,11 @@ namespace SqliteStandIn
             get { return _reader.HasRows; }
         }
 
+        public int FieldCount
+        {
+            get { return _reader.FieldCount; }
+        }
+
         public bool Read()
         {
             return _reader.Read();

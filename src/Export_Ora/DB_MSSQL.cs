@@ -97,7 +97,7 @@ namespace Export_Ora
                         while (_reader.Read())
                         {
                             const byte cnt_collum = 10;
-                            for (byte i = 0; i <= cnt_collum; i++)
+                            for (byte i = 0; i <= cnt_collum && i < _reader.FieldCount; i++)
                             {
                                 Console.Write("\t" + _reader.GetValue(i).ToString());
                             }
@@ -112,6 +112,8 @@ namespace Export_Ora
             catch (Exception e)
             {
                 Console.WriteLine(e);
+                if (_reader != null)
+                    _reader.Close();
             }
             return false;
         }
@@ -144,6 +146,7 @@ namespace Export_Ora
             catch (Exception e)
             {
                 Console.WriteLine(e);
+                VEHID = null;
             }
             return VEHID;
         }

@@ -53,7 +53,10 @@ namespace Export_Ora
                                     Console.WriteLine("Process sending {0} messages", list_Object.Count);
                                     foreach (Dictionary<string, object> din in list_Object)
                                     {
-                                        VEHID = MSSQL_DB.SendMessage_to_FuelTankersData(din);
+                                        string VEHID_sent = MSSQL_DB.SendMessage_to_FuelTankersData(din);
+                                        if (VEHID_sent == null)
+                                            break;
+                                        VEHID = VEHID_sent;
                                     }
                                     Console.WriteLine("Send OK!");
 

@@ -85,9 +85,12 @@ namespace Export_Ora.Tests
         {
             string folder = Folder();
             Save_Tankers(folder, "05/01/2026 00:00:00", "05/01/2026 00:00:00");
-            Sql(folder, "mssql.db", "INSERT INTO FuelTankersData (DATETIME, VEHID) VALUES ('01/01/2020 00:00:00', 999)");
+            string setting = Path.Combine(folder, "Setting.xml");
+            File.WriteAllText(setting, File.ReadAllText(setting).Replace("SELECT * FROM", "SELECT DATETIME, VEHID FROM"));
+            Sql(folder, "mssql.db", "INSERT INTO FuelTankersData (DATETIME, VEHID) VALUES ('01/01/2020 00:00:00', 999); "
+                + "CREATE TRIGGER Refused BEFORE INSERT ON FuelTankersData WHEN NEW.FUEL_LEVEL < 0 BEGIN SELECT RAISE(ABORT, 'refused'); END");
             Sql(folder, "ora.db", "INSERT INTO FUEL_DATA (VEHID, DATETIME, FUEL_LEVEL) VALUES "
-                + "(311, '2025-12-10 08:00:00', 1), (311, '2026-01-06 09:00:00', 2), "
+                + "(311, '2025-12-10 08:00:00', 1), (311, '2026-01-06 09:00:00', 2), (311, '2026-01-07 09:00:00', -1), (311, '2026-01-08 09:00:00', 3), "
                 + "(312, '2026-01-04 23:00:00', 3), (312, '2026-03-01 10:00:00', 5), (312, '2026-02-01 10:00:00', 4)");
 
             string output = Run(folder);
@@ -95,7 +98,7 @@ namespace Export_Ora.Tests
             Assert.Contains("Setting.xml load is OK!", output);
             Assert.Contains("ORA Connection successfully", output);
             Assert.Contains("MSSQL Connection successfully", output);
-            Assert.Contains("\t01/01/2020 00:00:00\t999", output);
+            Assert.Contains("\t01/01/2020 00:00:00\t999" + Environment.NewLine, output);
             Assert.Equal(new[] { "01/01/2020 00:00:00|999", "06/01/2026 09:00:00|311", "01/02/2026 10:00:00|312", "01/03/2026 10:00:00|312" },
                 Sql(folder, "mssql.db", "SELECT DATETIME, VEHID FROM FuelTankersData ORDER BY rowid"));
             Assert.Equal(new[] { new Tanker("311", "06/01/2026 09:00:00"), new Tanker("312", "01/03/2026 10:00:00") }, Load_Tankers(folder));
