@@ -107,6 +107,8 @@ namespace Export_Ora
             }catch(Exception e)
             {
                 Console.WriteLine("Ora Error param[VEHID {0}, LastDate {1}] : {2}", VEHID, LastDate, e);
+                if (_reader != null)
+                    _reader.Close();
             }
             return Lists_parameters;
 
