@@ -11,7 +11,7 @@ namespace Export_Ora
         {
             SettingXML setting_connection = new SettingXML();
 
-            Tankers_fuel_Obj Curent_Tanker_data= new Tankers_fuel_Obj(); ;
+            Tankers_fuel_Obj Curent_Tanker_data= new Tankers_fuel_Obj();
 
             try
             {   
